@@ -140,15 +140,23 @@ public class Battlemanager : MonoBehaviour
     }
     public void hurt1()
     {
+        hurt(0);
     }
     public void hurt2()
     {
-
+        hurt(1);
     }
 
 
     public void hurt3()
     {
-
+        hurt(2);
+    }
+    void hurt(int enemy)
+    {
+        TurnOrder[enemy].GetComponent<EnemystatManager>().hp -= 1;
+        fightmenu.SetActive(false);
+        done = true;
+        StartCoroutine(Fight());
     }
 }
