@@ -11,22 +11,22 @@ public static class Game
 {
     public static void Build()
     {
-        var fireball = Make("fireball", 0, 0, new Color(1, 1, 1, 1));
+        var fireball = Prefab("fireball");
         fireball.AddComponent<BoxCollider2D>();
         fireball.AddComponent<movefireball>();
-        var groundfire = Make("groundfire", 0, 0, new Color(1, 1, 1, 1));
+        var groundfire = Prefab("groundfire");
         groundfire.AddComponent<BoxCollider2D>().enabled = false;
         groundfire.AddComponent<groundfireactivator>();
-        var iceball = Make("iceball", 0, 0, new Color(1, 1, 1, 1));
+        var iceball = Prefab("iceball");
         iceball.AddComponent<BoxCollider2D>();
         iceball.AddComponent<moveiceball>();
-        var cubert = Make("cubert", 0, 0, new Color(1, 1, 1, 1));
+        var cubert = Prefab("cubert");
         var fire = cubert.AddComponent<attacks>();
         fire.enabled = false;
         fire.fireball = fireball;
         fire.groundfire = groundfire;
         Enemy(cubert, fire);
-        var test = Make("test", 0, 0, new Color(1, 1, 1, 1));
+        var test = Prefab("test");
         var ice = test.AddComponent<attack_snowspiker>();
         ice.enabled = false;
         ice.iceball = iceball;
@@ -59,8 +59,9 @@ public static class Game
     static void Battle()
     {
         Make("spawner", 0, 0).tag = "spawner";
-        var soul = Make("soul", -5.5f, 1.5f, Color.red);
+        var soul = Make("soul", -5.5f, 1.5f);
         soul.tag = "Player";
+        soul.AddComponent<SpriteRenderer>().color = Color.red;
         soul.AddComponent<BoxCollider2D>();
         soul.AddComponent<Battlemovement>();
         var hp = soul.AddComponent<HPmanager>();
@@ -79,14 +80,17 @@ public static class Game
         manager.enem2d = Button("enemy 2", manager.fightmenu, -2, manager.hurt2);
     }
 
-    static GameObject Make(string name, float x, float y, Color? color = null)
+    static GameObject Prefab(string name)
+    {
+        var g = new GameObject(name);
+        g.AddComponent<SpriteRenderer>();
+        return g;
+    }
+
+    static GameObject Make(string name, float x, float y)
     {
         var g = new GameObject(name);
         g.transform.position = new Vector3(x, y, 0);
-        if (color != null)
-        {
-            g.AddComponent<SpriteRenderer>().color = color.Value;
-        }
         return g;
     }
 
