@@ -64,6 +64,7 @@ public class GameObject : Object
     public Transform transform => (Transform)components[0];
     public bool activeSelf => active;
     public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); // host
+    internal bool alive => activeInHierarchy && Engine.scene.Contains(this);
     public void SetActive(bool value) => active = value;
 
     public T AddComponent<T>() where T : Component, new()
@@ -97,7 +98,7 @@ public class Behaviour : Component
 {
     bool on = true;
     internal bool started;
-    internal bool live => on && gameObject.activeInHierarchy && Engine.scene.Contains(gameObject);
+    internal bool live => on && gameObject.alive;
 
     public bool enabled
     {
@@ -304,7 +305,7 @@ public static class Engine
         }
         touching = now;
         time += Time.deltaTime;
-        waiting.RemoveAll(w => !w.owner.gameObject.activeInHierarchy || !scene.Contains(w.owner.gameObject));
+        waiting.RemoveAll(w => !w.owner.gameObject.alive);
         foreach (var w in waiting.Where(w => time >= w.until - 0.001f).ToList())
         {
             waiting.Remove(w);
