@@ -20,9 +20,9 @@ public class attack_snowspiker : MonoBehaviour
         {
             for (int i = 0; i < 6; i++)
             {
-                float posss = Random.Range(0, 3);
-                posss = posss + 0.5f;
-                spawner.transform.position = new Vector3(6.5f, posss, 0);
+                float y = Random.Range(0, 3);
+                y = y + 0.5f;
+                spawner.transform.position = new Vector3(6.5f, y, 0);
                 spawner.transform.rotation = Quaternion.Euler(0f, 0f, 0f);
                 GameObject ice1 = Instantiate(iceball);
                 ice1.transform.position = spawner.transform.position;
@@ -33,9 +33,9 @@ public class attack_snowspiker : MonoBehaviour
         {
             for (int i = 0; i < 24; i++)
             {
-                float posss = Random.Range(0, 3);
-                posss = posss + 0.5f;
-                spawner.transform.position = new Vector3(6.5f, posss, 0);
+                float y = Random.Range(0, 3);
+                y = y + 0.5f;
+                spawner.transform.position = new Vector3(6.5f, y, 0);
                 spawner.transform.rotation = Quaternion.Euler(0f, 0f, 0f);
 
                 GameObject ice1 = Instantiate(iceball);
@@ -48,9 +48,9 @@ public class attack_snowspiker : MonoBehaviour
         {
             for (int i = 0; i < 12; i++)
             {
-                float posss = Random.Range(-4, -7);
-                posss = posss - 0.5f;
-                spawner.transform.position = new Vector3(posss, 5, 0);
+                float x = Random.Range(-4, -7);
+                x = x - 0.5f;
+                spawner.transform.position = new Vector3(x, 5, 0);
                 spawner.transform.rotation = Quaternion.Euler(0f, 0f, 90f);
 
                 GameObject ice1 = Instantiate(iceball);
